@@ -1159,9 +1159,7 @@ namespace LF_Wedge
                 var keys = GetTriggerIDValues();
                 foreach (var key in keys)
                 {
-                    // consumers is not cleared between keys, so consumer names from earlier keys
-                    // stay in the list. A key can be counted for this profile even when it was an
-                    // earlier key that matched.
+                    consumers.Clear();
                     tc.GetAssociatedConsumers(key, consumers);
                     if (consumers.Count > 0)
                     {

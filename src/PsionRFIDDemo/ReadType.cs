@@ -1,0 +1,8 @@
+namespace PsionRFIDDemo
+{
+    public enum ReadType
+    {
+        ID,
+        CUSTOM
+    }
+}
