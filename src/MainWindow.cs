@@ -449,6 +449,7 @@ namespace LF_Wedge
                     }
                     catch (Exception) // IMPORTANT: to avoid to stop the triggermanager!
                     {
+                        ss.Dispose();
                         return;
                     }
                     foreach (string consummer in consumers)
@@ -959,7 +960,7 @@ namespace LF_Wedge
                     settXmlSerializer.Serialize(fileSett, _kwSettings);
                     fileSett.Close();
                 }
-                catch (SerializationException ex)
+                catch (Exception ex)
                 {
                     MessageBox.Show("Serialization Exception" + ex.Message);
                     fileSett.Close();
@@ -989,9 +990,8 @@ namespace LF_Wedge
                     {
                         foreach (var fileInfo in filesSett)
                         {
-                            var fileSett = new FileStream(fileInfo.FullName, FileMode.Open);
-                            settings = (KWSettings)settXmlSerializer.Deserialize(fileSett);
-                            fileSett.Close();
+                            using (var fileSett = new FileStream(fileInfo.FullName, FileMode.Open))
+                                settings = (KWSettings)settXmlSerializer.Deserialize(fileSett);
                         }
                         return true;
                     }
@@ -1025,9 +1025,8 @@ namespace LF_Wedge
 
                     foreach (var fileInfo in filesProf)
                     {
-                        var fileprofile = new FileStream(fileInfo.FullName, FileMode.Open);
-                        _lstScanProfile.Add((ScanProfile)profileSerializer.Deserialize(fileprofile));
-                        fileprofile.Close();
+                        using (var fileprofile = new FileStream(fileInfo.FullName, FileMode.Open))
+                            _lstScanProfile.Add((ScanProfile)profileSerializer.Deserialize(fileprofile));
                     }
                 }
                 // If the directory was not found create a new directory
@@ -1261,6 +1260,7 @@ namespace LF_Wedge
                         tc.RemoveMapping(triggerID, consummerName);
                     }
                     catch (Exception) { }
+                    tc.Dispose();
                 }
             }
             catch (Exception e)
