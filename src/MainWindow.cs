@@ -257,7 +257,7 @@ namespace LF_Wedge
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Question,
                         MessageBoxDefaultButton.Button1);
-                if ((int)result == (int)DialogResult.Yes)
+                if (result == DialogResult.Yes)
                     PowerManagement.WarmBoot();
             }
         }
