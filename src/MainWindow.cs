@@ -951,7 +951,7 @@ namespace LF_Wedge
         {
             try
             {
-                var settXmlSerializer = new XmlSerializer(new KWSettings().GetType());
+                var settXmlSerializer = new XmlSerializer(typeof(KWSettings));
                 // FileMode.Create truncates any existing settings file before the new content is
                 // written.
                 var fileSett = new FileStream(_kwSettings.AppPath + "/KWSettings.xml", FileMode.Create);
@@ -981,7 +981,7 @@ namespace LF_Wedge
             try
             {
                 // Create a new file stream for reading the XML file
-                var settXmlSerializer = new XmlSerializer(new KWSettings().GetType());
+                var settXmlSerializer = new XmlSerializer(typeof(KWSettings));
                 try
                 {
                     var rgSettDir = new DirectoryInfo(settings.AppPath);
@@ -1015,7 +1015,7 @@ namespace LF_Wedge
             try
             {
                 string profileDir = _kwSettings.AppPath + @"/Profiles";
-                var profileSerializer = new XmlSerializer(new ScanProfile().GetType());
+                var profileSerializer = new XmlSerializer(typeof(ScanProfile));
 
                 try
                 {
@@ -1034,7 +1034,7 @@ namespace LF_Wedge
                 {
                     // Only a missing directory is handled, by creating it. Any other error ends
                     // loading silently with the profiles read so far.
-                    if (dx.GetType() == new DirectoryNotFoundException().GetType())
+                    if (dx.GetType() == typeof(DirectoryNotFoundException))
                     {
                         try
                         {
@@ -1060,7 +1060,7 @@ namespace LF_Wedge
                 _fileStream = new FileStream(_kwSettings.AppPath + @"/KWSettings.xml", FileMode.Create);
                 try
                 {
-                    var settXmlSerializer = new XmlSerializer(new KWSettings().GetType());
+                    var settXmlSerializer = new XmlSerializer(typeof(KWSettings));
                     settXmlSerializer.Serialize(_fileStream, _kwSettings);
                 }
                 catch (SerializationException se)
