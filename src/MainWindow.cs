@@ -79,7 +79,6 @@ namespace LF_Wedge
                 Height = Screen.PrimaryScreen.WorkingArea.Height;
                 _readerErrMess = new List<string>();
                 _lstConsummerTriggerCpl = new List<TriggerConsummerCpl>();
-                _kwSettings = new KWSettings();
                 _kwSettings = settings;
                 _beepSuccess = new SoundPlayer(_kwSettings.AppPath + "/Sounds/BeepScanGood.wav");
                 _beepFail = new SoundPlayer(_kwSettings.AppPath + "/Sounds/BeepScanError.wav");
@@ -503,8 +502,7 @@ namespace LF_Wedge
                                                             InvertedID += id[i].ToString(System.Globalization.CultureInfo.InvariantCulture) +
                                                                           id[i + 1].ToString(System.Globalization.CultureInfo.InvariantCulture);
                                                         }
-                                                        id = InvertedID;
-                                                        id = Convert.ToInt64(id, 16).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                                        id = Convert.ToInt64(InvertedID, 16).ToString(System.Globalization.CultureInfo.InvariantCulture);
                                                         break;
                                                     case DisplayType.Mirror:
                                                         id = mirror(id);
@@ -634,8 +632,7 @@ namespace LF_Wedge
             // The reassembled hex string is parsed as a signed long. More than 16 hex digits, or a
             // value above long.MaxValue, throws an exception, which the caller does not catch per
             // action.
-            string DecodedTagId = Convert.ToString(long.Parse(MirrID, System.Globalization.NumberStyles.HexNumber));
-            return DecodedTagId;
+            return Convert.ToString(long.Parse(MirrID, System.Globalization.NumberStyles.HexNumber));
         }
 
         private string Reverse(string s)
@@ -843,16 +840,14 @@ namespace LF_Wedge
                 else
                 {
                     Log("ActivateReaderDriver:   5");
-                    string s = "";
                     byte[] version = null;
                     eErr = _reader.GetReaderVersion(ref version);
                     if (eErr != EERROR.ERROR_NOERROR)
                         throw new Exception("Dialog with reader failed: " + eErr);
                     // The firmware version bytes are decoded as UTF-8 and kept for the About
                     // dialog.
-                    s = Encoding.UTF8.GetString(version, 0, version.Length);
+                    _firmwrInfo = Encoding.UTF8.GetString(version, 0, version.Length);
                     Log("ActivateReaderDriver:   6");
-                    _firmwrInfo = s;
                 }
 
         }
@@ -1136,8 +1131,7 @@ namespace LF_Wedge
 
             // Each armed TriggerControl is kept, so that DisarmTriggers can later unhook the event
             // and remove the same mapping.
-            var tcpl = new TriggerConsummerCpl { Tc = tc, ConsummerName = sp.ProfileName, TriggerID = sp.TriggerID };
-            _lstConsummerTriggerCpl.Add(tcpl);
+            _lstConsummerTriggerCpl.Add(new TriggerConsummerCpl { Tc = tc, ConsummerName = sp.ProfileName, TriggerID = sp.TriggerID });
         }
 
         /// <summary>
@@ -1179,9 +1173,8 @@ namespace LF_Wedge
                         {
                             if (!AreEquals(assocByProfiles, sp.TriggerID))
                             {
-                                var trigID = assocByProfiles[0];
                                 // UPDATE PROFILE         
-                                sp.TriggerID = trigID;
+                                sp.TriggerID = assocByProfiles[0];
                                 ProfileEditorForm.SerializeScanProfiles(_lstScanProfile);
                             }
                         }
